@@ -81,8 +81,7 @@ namespace QUADATIA.GIS.Component
             // FieldNames and Sign are shared with the source, not copied. Changing the symbol or
             // field list on either object changes both.
             FieldNames = newStyle.FieldNames;
-            // DateStyle is not assigned here, so the copy keeps its field initializer value,
-            // VectorDate.
+            DateStyle = newStyle.DateStyle;
             Visiable = newStyle.Visiable;
             ShapeType = newStyle.ShapeType;
             Sign = newStyle.Sign;
