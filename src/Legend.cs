@@ -179,6 +179,8 @@ namespace QUADATIA.GIS.Component
             Caculate_Height_Width();
             #region 设置边框参数
             m_p.Color = m_Frame_Color;
+            m_p.Width = 1;
+            m_p.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             Rectangle legend_rect = new Rectangle(0, 0, m_Width, m_Height);
             // The frame is drawn first. The fill is then inset by 1 px so it does not cover the
             // frame. The fill is white with alpha m_Alpha (default 100), so the background stays
@@ -191,6 +193,7 @@ namespace QUADATIA.GIS.Component
             legend_rect.Width = legend_rect.Width - 2;
             legend_rect.Height = legend_rect.Height - 2;
             m_Legend_Printer.FillRectangle(b, legend_rect);
+            b.Dispose();
             #endregion
             //------------------------------------------分割线---------------------------------------------
 
@@ -283,6 +286,7 @@ namespace QUADATIA.GIS.Component
             //------------------------------------------分割线---------------------------------------------
 
             Ratio_Legend_Drawing();
+            m_Legend_Printer.Dispose();
             return m_legend;
         }
         //计算图片的高度和宽度   
@@ -349,13 +353,14 @@ namespace QUADATIA.GIS.Component
         private void ShowPointSymbol(Graphics g, XSign sign, Rectangle showRect)
         {
             #region 开始绘制矢量数据的图例
-            // Oversized symbols are reduced to half the slice height (10). This writes back into
-            // the layer's shared XSign, so the smaller size stays after drawing.
-            if (sign.SymbolSize > m_Slice_Height)
+            // Oversized symbols are drawn at half the slice height (10). The layer's XSign keeps
+            // its size.
+            byte symbolSize = sign.SymbolSize;
+            if (symbolSize > m_Slice_Height)
             {
-                sign.SymbolSize = Convert.ToByte(m_Slice_Height * 0.5);
+                symbolSize = Convert.ToByte(m_Slice_Height * 0.5);
             }
-            Font font = new Font(sign.SymbolFile, sign.SymbolSize, FontStyle.Regular);
+            Font font = new Font(sign.SymbolFile, symbolSize, FontStyle.Regular);
             SolidBrush solidBrush = new SolidBrush(sign.SymbolColor);
             StringFormat drawFormat = new StringFormat(StringFormatFlags.NoClip);
             #region  设置坐标格式
@@ -364,7 +369,7 @@ namespace QUADATIA.GIS.Component
 
             RectangleF symbolRect =
                 new RectangleF(showRect.X + m_half_shape_length,
-                 showRect.Y + m_half_slice_height - 4, sign.SymbolSize, sign.SymbolSize);
+                 showRect.Y + m_half_slice_height - 4, symbolSize, symbolSize);
             #endregion
             // The symbol is the character with code SymbolIndex, drawn in the font named by
             // SymbolFile.
@@ -426,6 +431,7 @@ namespace QUADATIA.GIS.Component
             rect.Width = rect.Width - ((int)(2 * m_p.Width) - 1);
             rect.Height = rect.Height - ((int)(2 * m_p.Width) - 1);
             m_Legend_Printer.FillRectangle(b, rect);
+            b.Dispose();
             //显示名称
             rectf.X = slice_left + m_M_C + m_shape_length;
             rectf.Y = slice_top + m_tenth_slice_height;
@@ -443,6 +449,7 @@ namespace QUADATIA.GIS.Component
             // band, 7 px below the top of the reserved slice.
             rect.X = (m_Width - rect.Width) / 2 + 3;
             rect.Y = m_Height - m_Margin - m_Slice_Height + 7;
+            m_ft.Dispose();
             m_ft = new Font("宋体", m_font_size, GraphicsUnit.Pixel);
             m_Legend_Printer.DrawString(temp, m_ft, m_bh, rect);
         }

@@ -209,6 +209,6 @@ public class LegendTests
 
         Rectangle symbol = Box(bmp, IsBlue);
         Assert.InRange(symbol.Height, 4, 19);
-        Assert.Equal(10, point.Sign.SymbolSize);
+        Assert.Equal(60, point.Sign.SymbolSize);
     }
 }
