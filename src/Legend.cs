@@ -20,7 +20,7 @@ namespace QUADATIA.GIS.Component
 
         #region 参数设置
         private const int max_width_p_ch_cn = 16;
-        private int m_M_C = 4;
+        private int m_Shape_Name_Gap = 4;
         //每个图例的宽度 = 80;
         private int m_Slice_Width = 80;
         //每个图例的高度 = 20;
@@ -44,7 +44,7 @@ namespace QUADATIA.GIS.Component
         private int m_half_slice_height;
         private int m_max_name_length;
         private int m_half_shape_length;
-        private int m_tenth_slice_height;
+        private int m_name_top_offset;
         private int m_rows;
 
         private Bitmap m_legend;
@@ -106,7 +106,7 @@ namespace QUADATIA.GIS.Component
             // With the default slice height of 20, the half height is 10, the label offset is
             // Convert.ToInt32(3.6) = 4 and the font size is 12 px.
             m_half_slice_height = Convert.ToInt32(m_Slice_Height / 2);
-            m_tenth_slice_height = Convert.ToInt32(m_Slice_Height * 0.18);
+            m_name_top_offset = Convert.ToInt32(m_Slice_Height * 0.18);
             m_font_size = (int)(m_Slice_Height * 0.6);
             m_ft = new Font("宋体", m_font_size, GraphicsUnit.Pixel);
             // Column count rule: 1 to 3 layers use one column, 4 to 12 use two, and more than 12
@@ -202,15 +202,15 @@ namespace QUADATIA.GIS.Component
             // Slice width was already built from a shape length of 30, so this gives back 30,
             // unless the single-column case widened the slice to fit the scale text. In that case
             // the extra width goes to the symbol area.
-            m_shape_length = m_Slice_Width - max_name_width_p - m_M_C;
-            int temp_shape_length = Convert.ToInt32(1.5 * m_Slice_Height);
-            if (m_shape_length < temp_shape_length)
+            m_shape_length = m_Slice_Width - max_name_width_p - m_Shape_Name_Gap;
+            int min_shape_length = Convert.ToInt32(1.5 * m_Slice_Height);
+            if (m_shape_length < min_shape_length)
             {
-                m_shape_length = temp_shape_length;
+                m_shape_length = min_shape_length;
             }
             rectf = new RectangleF();
             // The label box gets exactly the width reserved for names: max length * 16.
-            rectf.Width = m_Slice_Width - m_shape_length - m_M_C;
+            rectf.Width = m_Slice_Width - m_shape_length - m_Shape_Name_Gap;
             rectf.Height = (int)(m_font_size + m_font_size / 6);
             m_half_shape_length = m_shape_length / 2;
             #endregion
@@ -294,7 +294,7 @@ namespace QUADATIA.GIS.Component
         {
             // Uses the current m_shape_length (30 on the first call). Example: longest short name
             // of 4 characters gives 30 + 4 + 64 = 98.
-            m_Slice_Width = m_shape_length + m_M_C + m_max_name_length * max_width_p_ch_cn;
+            m_Slice_Width = m_shape_length + m_Shape_Name_Gap + m_max_name_length * max_width_p_ch_cn;
             if (m_columns == 1)
             {
                 m_Width = m_Margin + m_Slice_Width + m_Margin;
@@ -389,8 +389,8 @@ namespace QUADATIA.GIS.Component
             legend_slice.Height = m_Slice_Height;
             ShowPointSymbol(m_Legend_Printer, point_ShowStyle.Sign, legend_slice);
             //显示点图层名称
-            rectf.X = slice_left + m_M_C + m_shape_length;
-            rectf.Y = slice_top + m_tenth_slice_height;
+            rectf.X = slice_left + m_Shape_Name_Gap + m_shape_length;
+            rectf.Y = slice_top + m_name_top_offset;
             m_Legend_Printer.DrawString(point_ShowStyle.LayerName, m_ft, m_bh, rectf);
         }
         // 画线的图例
@@ -405,8 +405,8 @@ namespace QUADATIA.GIS.Component
             Point point2 = new Point(slice_left + m_shape_length, slice_top + m_half_slice_height);
             m_Legend_Printer.DrawLine(m_p, point1, point2);
             //设置名称
-            rectf.X = slice_left + m_M_C + m_shape_length;
-            rectf.Y = slice_top + m_tenth_slice_height;
+            rectf.X = slice_left + m_Shape_Name_Gap + m_shape_length;
+            rectf.Y = slice_top + m_name_top_offset;
             m_Legend_Printer.DrawString(line_ShowStyle.LayerName, m_ft, m_bh, rectf);
         }
         //画面的图例
@@ -433,8 +433,8 @@ namespace QUADATIA.GIS.Component
             m_Legend_Printer.FillRectangle(b, rect);
             b.Dispose();
             //显示名称
-            rectf.X = slice_left + m_M_C + m_shape_length;
-            rectf.Y = slice_top + m_tenth_slice_height;
+            rectf.X = slice_left + m_Shape_Name_Gap + m_shape_length;
+            rectf.Y = slice_top + m_name_top_offset;
             m_Legend_Printer.DrawString(polygon_ShowStyle.LayerName, m_ft, m_bh, rectf);
         }
         //绘制比例尺
