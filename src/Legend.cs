@@ -105,7 +105,7 @@ namespace QUADATIA.GIS.Component
             m_layouts = layouts;
             // With the default slice height of 20, the half height is 10, the label offset is
             // Convert.ToInt32(3.6) = 4 and the font size is 12 px.
-            m_half_slice_height = Convert.ToInt32(m_Slice_Height / 2);
+            m_half_slice_height = m_Slice_Height / 2;
             m_name_top_offset = Convert.ToInt32(m_Slice_Height * 0.18);
             m_font_size = (int)(m_Slice_Height * 0.6);
             m_ft = new Font("宋体", m_font_size, GraphicsUnit.Pixel);
@@ -186,8 +186,7 @@ namespace QUADATIA.GIS.Component
             // frame. The fill is white with alpha m_Alpha (default 100), so the background stays
             // semi-transparent.
             m_Legend_Printer.DrawRectangle(m_p, legend_rect);
-            Color c = Color.FromArgb(255, 255, 255);
-            Brush b = new SolidBrush(Color.FromArgb(m_Alpha, c));
+            Brush b = new SolidBrush(Color.FromArgb(m_Alpha, Color.White));
             legend_rect.X = 1;
             legend_rect.Y = 1;
             legend_rect.Width = legend_rect.Width - 2;
@@ -211,7 +210,7 @@ namespace QUADATIA.GIS.Component
             rectf = new RectangleF();
             // The label box gets exactly the width reserved for names: max length * 16.
             rectf.Width = m_Slice_Width - m_shape_length - m_Shape_Name_Gap;
-            rectf.Height = (int)(m_font_size + m_font_size / 6);
+            rectf.Height = m_font_size + m_font_size / 6;
             m_half_shape_length = m_shape_length / 2;
             #endregion
             //------------------------------------------分割线---------------------------------------------
@@ -440,7 +439,6 @@ namespace QUADATIA.GIS.Component
         //绘制比例尺
         private void Ratio_Legend_Drawing()
         {
-            string temp = "比例尺 1:" + m_Ratio.ToString();
             int font_height = (int)(m_font_size + m_font_size / 6d);
             RectangleF rect = new RectangleF();
             rect.Width = ratio_rect_w;
@@ -451,7 +449,7 @@ namespace QUADATIA.GIS.Component
             rect.Y = m_Height - m_Margin - m_Slice_Height + 7;
             m_ft.Dispose();
             m_ft = new Font("宋体", m_font_size, GraphicsUnit.Pixel);
-            m_Legend_Printer.DrawString(temp, m_ft, m_bh, rect);
+            m_Legend_Printer.DrawString("比例尺 1:" + m_Ratio.ToString(), m_ft, m_bh, rect);
         }
     }
 }
